@@ -3,8 +3,6 @@
  * GameObject without claiming SharedInstance.
  */
 using UnityEngine;
-using pworld.Scripts.Params;
-using pworld.Scripts.Structs;
 
 public class AudioCalcPool : MonoBehaviour
 {

@@ -4,7 +4,6 @@
  * conversion reads the current unit from PlayerPreferences.sharedInstance, so that instance must
  * exist before any call. Start subscribes the quit handler to the global app-quit event.
  */
-using pworld.Scripts.Params;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -5,10 +5,8 @@
  * copy their state into saveData, then writes it as JSON to prefs.txt under persistentDataPath.
  * Loading overwrites saveData from that file, and OnLoadData then rebuilds the frequencies.
  */
-using pworld.Scripts.Structs;
 using UnityEngine;
 using StarterAssets;
-using pworld.Scripts.Params;
 using System.IO;
 
 //For handling setting changes and updates
@@ -146,11 +144,7 @@ public class PlayerPreferences : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// Stored only on this component; it is never read from or written to saveData, so it does not
-    /// survive a save and load.
-    /// </summary>
-    public bool ShowSpeakerSelectWhenBuilding { get; set; } = true;
+    public bool ShowSpeakerSelectWhenBuilding { get { return saveData.ShowSpeakerSelectWhenBuilding; } set { saveData.ShowSpeakerSelectWhenBuilding = value; } }
     //General
 
     //Settings

@@ -8,6 +8,7 @@ public class Roof : Surface
         // With the normal (0,-1,0), setting d to the height makes the reflection land at y = 2h -
         // y.
         normalVector = new Vector3(0f, -1.0f, 0f);  // Pointing Downwards so the experience only occurs in the box border and not above
+        d = this.transform.position.y;
         gameObject.tag = "Roof";
     }
 

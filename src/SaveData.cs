@@ -3,7 +3,6 @@
  * becomes a JSON key named after that field.
  */
 using UnityEngine;
-using pworld.Scripts.Params;
 
 //What settings, if any are not currently being saved that you want to save?
 //Add them here!

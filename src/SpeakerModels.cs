@@ -1,6 +1,5 @@
 using System.Numerics;
 using UnityEngine;
-using UnityEngine.UIElements;
 
 /// <summary>
 /// Holds the same model fields as SpeakerModelSO.

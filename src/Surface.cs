@@ -6,7 +6,7 @@ using UnityEngine.UI;
 public class Surface : MonoBehaviour
 {
     /// <summary>
-    /// The plane is defined as all points p where Dot(p, normalVector) = d.
+    /// The plane is defined as all points p where Dot(p, normalVector) = -d.
     /// </summary>
     protected float d;
     protected Vector3 normalVector;
@@ -24,7 +24,7 @@ public class Surface : MonoBehaviour
     {
         // Mirrors a point across the plane. For normal (0,1,0) with d = 0, the point (1,3,2) maps
         // to (1,-3,2).
-        return point - 2.0f * (Vector3.Dot(point, normalVector) - d) * normalVector;
+        return point - 2.0f * (Vector3.Dot(point, normalVector) + d) * normalVector;
     }
 
     protected void SurfaceSetup()
@@ -32,8 +32,7 @@ public class Surface : MonoBehaviour
         this.gameObject.tag = "Surface";
         surfaceName = Constants.DEFAULT_SURFACE_NAME;
         normalVector = this.transform.forward;
-        // This sign is the opposite of the convention Reflect uses, so callers that move a surface
-        // rely on the overrides or on UpdateNormal.
+        // Callers that move a surface afterwards rely on the overrides or on UpdateNormal.
         d = -1.0f * Vector3.Dot(this.transform.position, normalVector);
         // These saved values let walls return to their own height after the roof is turned off.
         savedHeight = this.transform.localScale.y;

@@ -62,6 +62,7 @@ public class SurfacePool : MonoBehaviour
         GlobalEventManager.triggerReset += OnReset;
         GlobalEventManager.deleteEverything += DeleteAll;
         GlobalEventManager.deleteAllWalls += DeleteAll;
+        GlobalEventManager.updateAllTabCs += UpdateAllTabCs;
         DefaultSetup();
     }
 

@@ -60,8 +60,10 @@ public class UIWindow_RoomPanel : MonoBehaviour {
     // exist.
     roomWField.SetValFromNumberNoNotify(roomDims.x);
     roomDField.SetValFromNumberNoNotify(roomDims.y);
-    // With notify, so roofH and the pool's roof height are set before UpdateRoom uses roofH.
-    ceilingHeight.SetValFromNumber(SurfacePool.sharedInstance.GetRoofHeight());
+    // roofH is read from the pool, since on the first open Start has not yet added the field's
+    // listener that sets it.
+    roofH = SurfacePool.sharedInstance.GetRoofHeight();
+    ceilingHeight.SetValFromNumber(roofH);
     if (SurfacePool.sharedInstance.IsRoofOn()) {
       roofOffToggle.isOn = false;
       roofOnToggle.isOn = true;
