@@ -119,7 +119,9 @@ public class Session
                 frames = 0;
                 return "";
             case "mouse":
+                // The view turns in the first frame; scripts that run before the camera see it in the next.
                 EngineHost.SetMouseDelta(new Vector2(Number(Arg(args, 0, "DX")), Number(Arg(args, 1, "DY"))));
+                frames = 2;
                 return "";
             case "frames":
                 frames = (int)Number(Arg(args, 0, "N"));
