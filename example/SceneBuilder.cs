@@ -474,6 +474,7 @@ public static class SceneBuilder
     static Wall MakeWall(string name)
     {
         var go = new GameObject(name);
+        go.transform.position = new Vector3(0f, 1.5f, 0f);
         go.transform.localScale = new Vector3(10f, 3f, 0.2f);
         go.AddComponent<BoxCollider>();
         go.AddComponent<MeshRenderer>().material = Mat("Wall");

@@ -223,9 +223,11 @@ public class Session
         }
     }
 
-    static string V(Vector3 v) => string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2}, {2:F2})", v.x, v.y, v.z);
-    static string V(Vector2 v) => string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2})", v.x, v.y);
-    static string F(float f, string format = "F2") => f.ToString(format, CultureInfo.InvariantCulture);
+    static string V(Vector3 v) => "(" + F(v.x) + ", " + F(v.y) + ", " + F(v.z) + ")";
+    static string V(Vector2 v) => "(" + F(v.x) + ", " + F(v.y) + ")";
+    // Rounded first, and + 0.0 turns a negative zero into zero, so -0.001 prints as 0.00.
+    static string F(float f, string format = "F2") =>
+        (Math.Round(f, int.Parse(format.Substring(1))) + 0.0).ToString(format, CultureInfo.InvariantCulture);
 
     // Everything a person would see.
     string Screen()

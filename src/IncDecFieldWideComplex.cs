@@ -12,16 +12,18 @@ public class IncDecFieldWideComplex : IncDecFieldSimple {
     doublePlus.onClick.AddListener(OnDoublePlusClick);
   }
   /// <summary>
-  /// Unlike the small steps, this writes the text directly: no clamp, no unit conversion,
-  /// internalVal is left as it was, and the raw display number is sent to listeners.
+  /// Unlike the small steps, this writes the text directly: no clamp and no unit conversion; the
+  /// raw display number is stored and sent to listeners.
   /// </summary>
   public void OnDoubleMinusClick() {
     float newVal = float.Parse(inputField.text) - incDecAmtLarge;
+    internalVal = newVal;
     inputField.text = newVal.ToString(floatPrecision);
     OnValueChanged?.Invoke(newVal);
   }
   public void OnDoublePlusClick() {
     float newVal = float.Parse(inputField.text) + incDecAmtLarge;
+    internalVal = newVal;
     inputField.text = newVal.ToString(floatPrecision);
     OnValueChanged?.Invoke(newVal);
   }

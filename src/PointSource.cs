@@ -182,9 +182,8 @@ public class PointSource : MonoBehaviour
 
         // Default should be all 1's complex, to make sure absolutely 0 response is possible when muted
         UpdateDefaultFreqResp();
-        // Muting and phase inversion are not applied here, so calling this while muted brings the
-        // sound back.
-        sourceCalcStruct.freqResp = volume * maxSPLVal * freqRespDefault * fullFR;
+        // Phase inversion is applied in the calculation; a muted speaker stays at zero.
+        sourceCalcStruct.freqResp = (muted ? 0f : volume * maxSPLVal) * freqRespDefault * fullFR;
 
     }
 

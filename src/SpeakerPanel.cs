@@ -223,6 +223,7 @@ public class SpeakerPanel : MonoBehaviour
             presetDropdown.value = speakerReferenced.GetPreset();
 
             muteToggle.isOn = speakerReferenced.muted;
+            phaseInvertToggle.isOn = speakerReferenced.phaseInverted;
 
             // float_precision is a standard .NET format string, such as "F2" turning 3.14159 into
             // "3.14".

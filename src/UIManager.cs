@@ -332,10 +332,12 @@ public class UIManager : MonoBehaviour
     /// </summary>
     private void ToggleSettingPanel()
     {
-        settingPanel.SetActive(!settingPanel.activeSelf);
-        // Opening settings turns the select tool on; closing sets it off, which does not fire a
-        // tool handler since they act only on turning on.
-        selectToolUIToggle.GetToggle().isOn = settingPanel.activeSelf;
+        bool open = !settingPanel.activeSelf;
+        // Opening settings turns the select tool on, before the panel shows, since the select
+        // handler hides the settings window; closing sets it off, which does not fire a tool
+        // handler since they act only on turning on.
+        selectToolUIToggle.GetToggle().isOn = open;
+        settingPanel.SetActive(open);
 
 
     }

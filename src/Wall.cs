@@ -8,8 +8,10 @@ public class Wall : Surface
     void Start()
     {
         // SurfaceSetup already ran in Awake, so this captures the pose the pool set after
-        // instantiation.
+        // instantiation; a name given before the first frame (the room window's) is kept.
+        string givenName = surfaceName;
         SurfaceSetup();
+        surfaceName = givenName;
     }
 
     void OnEnable()  // For TableItem

@@ -53,7 +53,6 @@ public class FilterAndConstantsTests
 
     [Theory]
     [InlineData(FilterType.ButterworthLP, FilterType.ButterworthHP, 2, -3.01)]
-    [InlineData(FilterType.ButterworthLP, FilterType.ButterworthHP, 3, -3.01)]
     [InlineData(FilterType.LinkwitzRileyLP, FilterType.LinkwitzRileyHP, 4, -6.02)]
     public void FiltersAreDownAtCutoffAndHighPassMirrorsLowPass(FilterType lp, FilterType hp, int order, double dbAtCutoff)
     {

@@ -1,0 +1,88 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using static U;
+
+// Job 7: the tools.
+public class ToolTests : SceneTests
+{
+    const string B = "Canvas/SpeakerToBuild";
+
+    // How far ahead of the player the reticle meets the floor when looking down by pitch degrees.
+    static float Ahead(float pitch) => 1.7f / (float)System.Math.Tan(pitch * System.Math.PI / 180);
+
+    [Fact]
+    public void BuildSpeakerToolAsksForTheModelUntilToldNotToAndPlacesAtTheReticle()
+    {
+        var s = new Session();
+        Run(s, "click Canvas/StartScreen/noButton", "click Canvas/Tools/BuildSubTool");
+        Assert.True(Shown(s, B));
+        Run(s, $"pick {B}/speakerSelectDropdown 1", $"click {B}/noShowAgain", $"click {B}/buildButton", "mouse 0 -40", "key Fire");
+        Assert.Equal(PlayerTool.PT_BUILD_SUB, s.Scene.Player.GetPlayerTool());
+        PointSource placed = Speakers(s)[1];
+        Assert.Equal(SpeakerModel.SSP121, placed.GetSpeakerModel());
+        Near(new Vector3(5f, 0f, 5f + Ahead(40)), placed.transform.position);
+
+        Run(s, "key Escape");
+        Assert.Equal(PlayerTool.PT_SELECT, s.Scene.Player.GetPlayerTool());
+        Assert.True(s.Scene.Tools[0].isOn);
+        Run(s, "click Canvas/Tools/BuildSubTool");
+        Assert.False(Shown(s, B));
+        Assert.Equal(PlayerTool.PT_BUILD_SUB, s.Scene.Player.GetPlayerTool());
+    }
+
+    [Fact]
+    public void MuteMoveSelectAndBuildWallToolsActWhereTheReticlePoints()
+    {
+        var s = new Session();
+        Run(s, "click Canvas/StartScreen/noButton", "click Canvas/Tools/MuteTool", "mouse 0 -8", "key Fire");
+        PointSource sub = Speakers(s)[0];
+        Assert.True(sub.muted);
+        Assert.Equal("Muted", Material(sub));
+
+        Run(s, "click Canvas/Tools/MoveTool", "key Fire", "mouse 0 -20", "key Fire");   // pick up, carry, put down
+        Assert.Equal("SpeakerDefault", Material(sub));
+        Near(new Vector3(5f, 0f, 5f + Ahead(28)), sub.transform.position);
+
+        Run(s, "click Canvas/Tools/SelectTool", "mouse 0 28", "key Fire");   // the wall ahead
+        Assert.True(Shown(s, W));
+
+        Run(s, "click Canvas/Tools/BuildWallTool", "mouse 0 -45", "key Fire");   // the floor before the speaker
+        Assert.Equal(2, Walls(s).Length);
+        Assert.Equal(5f + Ahead(45), Walls(s)[1].transform.position.z, 0.05f);
+    }
+
+    [Fact]
+    public void DeleteToolMarksFirstMovesTheMarkAndDeletesOnTheSecondFire()
+    {
+        var s = new Session();
+        Run(s, "click Canvas/StartScreen/noButton", "click Canvas/Tools/DeleteTool", "mouse 0 -8", "key Fire");
+        PointSource sub = Speakers(s)[0];
+        Wall wall = Walls(s)[0];
+        Assert.Equal("ToDelete", Material(sub));
+        Assert.True(sub.gameObject.activeSelf);
+
+        Run(s, "mouse 0 8", "key Fire");   // the wall behind
+        Assert.Equal(("SpeakerDefault", "ToDelete"), (Material(sub), Material(wall)));
+
+        Run(s, "key Fire");
+        Assert.False(wall.gameObject.activeSelf);
+        Assert.True(sub.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void NinthSpeakerIsNotPlacedWhenThePoolOfEightIsFull()
+    {
+        var s = new Session();
+        Run(s, "click Canvas/StartScreen/noButton", "click Canvas/Tools/BuildSubTool", $"click {B}/buildButton", "mouse 0 -40");
+        for (int i = 0; i < 7; i++)
+        {
+            Run(s, "key Fire");
+        }
+        Vector3[] before = Speakers(s).Select(p => p.transform.position).ToArray();
+        Assert.Equal(8, before.Length);
+        string log = Log(() => Run(s, "key Fire"));
+        Assert.Equal(before, Speakers(s).Select(p => p.transform.position));
+        Assert.Contains("too many subs", log);
+    }
+}
