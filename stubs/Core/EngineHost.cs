@@ -146,7 +146,6 @@ namespace UnityEngine
         public static float fixedDeltaTime => 0.02f;
         /// <summary>Seconds at the start of this frame: 0 in the first frame, then 0.02 more each frame.</summary>
         public static float time => (float)EngineHost.time;
-        public static int frameCount => EngineHost.FrameCount;
     }
 
     public static class Input
@@ -164,7 +163,6 @@ namespace UnityEngine
             _ => throw new ArgumentException($"Input Axis {axisName} is not setup."),
         };
         /// <summary>Without smoothing here: the same as GetAxisRaw.</summary>
-        public static float GetAxis(string axisName) => GetAxisRaw(axisName);
         static float Axis(KeyCode a, KeyCode b) => GetKey(a) || GetKey(b) ? 1f : 0f;
     }
 

@@ -171,16 +171,12 @@ namespace UnityEngine
         public const float Infinity = float.PositiveInfinity;
         public const float Deg2Rad = PI / 180f;
         public const float Rad2Deg = 180f / PI;
-        public static readonly float Epsilon = float.Epsilon;
 
         public static float Sin(float f) => (float)Math.Sin(f);
         public static float Cos(float f) => (float)Math.Cos(f);
-        public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
-        public static float Sqrt(float f) => (float)Math.Sqrt(f);
         public static float Abs(float f) => Math.Abs(f);
         public static int Abs(int v) => Math.Abs(v);
         public static float Pow(float f, float p) => (float)Math.Pow(f, p);
-        public static float Log10(float f) => (float)Math.Log10(f);
         public static float Min(float a, float b) => a < b ? a : b;
         public static int Min(int a, int b) => a < b ? a : b;
         public static float Max(float a, float b) => a > b ? a : b;
@@ -192,8 +188,6 @@ namespace UnityEngine
         public static float Round(float f) => (float)Math.Round(f);
         /// <summary>1 for zero or more, -1 below zero.</summary>
         public static float Sign(float f) => f >= 0f ? 1f : -1f;
-        public static bool Approximately(float a, float b) =>
-            Math.Abs(b - a) < Math.Max(1E-06f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8f);
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
     }
 
@@ -274,20 +268,8 @@ namespace UnityEngine
         static readonly string[] builtIn = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI" };
         /// <summary>Unity's built-in layers ("Default" 0, "Ignore Raycast" 2, ...); -1 for any other name.</summary>
         public static int NameToLayer(string layerName) => layerName == null ? -1 : Array.IndexOf(builtIn, layerName);
-        public static int GetMask(params string[] layerNames)
-        {
-            int m = 0;
-            foreach (var n in layerNames) if (NameToLayer(n) >= 0) m |= 1 << NameToLayer(n);
-            return m;
-        }
     }
 
-    public static class Random
-    {
-        static readonly System.Random rng = new System.Random();
-        /// <summary>A float in [min, max].</summary>
-        public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
-        /// <summary>An int in [min, max); min when max &lt;= min.</summary>
-        public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
-    }
+    /// <summary>A script aliases the type; none of its members is called.</summary>
+    public static class Random { }
 }

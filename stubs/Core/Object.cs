@@ -79,8 +79,6 @@ namespace UnityEngine
         }
     }
 
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-
     public class Component : Object
     {
         internal GameObject go;   // owner
@@ -106,7 +104,6 @@ namespace UnityEngine
             get => m_enabled;
             set { if (m_enabled == value) return; m_enabled = value; (this as MonoBehaviour)?.Sync(); }
         }
-        public bool isActiveAndEnabled => m_enabled && go.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -142,7 +139,6 @@ namespace UnityEngine
         /// <summary>Calls the method (any visibility, no parameters) after that many seconds, in a later frame.</summary>
         public void Invoke(string methodName, float time) =>
             EngineHost.invokes.Add(new EngineHost.PendingInvoke(this, methodName, EngineHost.time + time, EngineHost.FrameCount));
-        public void CancelInvoke() => EngineHost.invokes.RemoveAll(i => ReferenceEquals(i.target, this));
     }
 
     public sealed class GameObject : Object
@@ -168,7 +164,6 @@ namespace UnityEngine
         public Transform transform => m_transform;
         public GameObject gameObject => this;
         public string tag { get => m_tag; set => m_tag = value ?? "Untagged"; }
-        public bool CompareTag(string t) => m_tag == t;
         public int layer { get; set; }
         public bool activeSelf => m_active;
         public bool activeInHierarchy => m_active && !destroyed && (m_transform.parentT is null || m_transform.parentT.go.activeInHierarchy);
@@ -249,16 +244,6 @@ namespace UnityEngine
             for (var t = m_transform; t is not null; t = t.parentT)
                 if (t.go.GetComponent<T>() is T found) return found;
             return default;
-        }
-
-        /// <summary>Calls the method on every MonoBehaviour of this active object, with the value when the
-        /// method takes a parameter; an exception is logged.</summary>
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            if (!activeInHierarchy) return;
-            bool received = false;
-            foreach (var mb in components.OfType<MonoBehaviour>().ToArray()) received |= Messages.Send(mb, methodName, value);
-            if (!received && options == SendMessageOptions.RequireReceiver) Debug.LogError($"SendMessage {methodName} has no receiver!");
         }
     }
 

@@ -15,7 +15,6 @@ namespace UnityEngine.Events
 
         protected void AddCall(Delegate call) { if (call != null) m_Calls.Add(call); }
         protected void RemoveCall(Delegate call) { m_Calls.Remove(call); }
-        public void RemoveAllListeners() { m_Calls.Clear(); }
 
         /// Calls every listener over a copy of the list; a listener that throws is logged as an
         /// error and the others still run, as in the engine.

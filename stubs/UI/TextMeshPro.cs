@@ -39,7 +39,6 @@ namespace TMPro
         /// Setting the text fires onValueChanged when it changes.
         public string text { get { return m_Text; } set { SetText(value, true); } }
 
-        public void SetTextWithoutNotify(string input) { SetText(input, false); }
 
         /// Stand-in only: a person selects the field, replaces its text and ends the edit
         /// (onSelect, onValueChanged if the text changed, onEndEdit). Nothing happens when the
@@ -82,14 +81,11 @@ namespace TMPro
             public Color color { get { return m_Color; } set { m_Color = value; } }
         }
 
-        [SerializeField] protected TMP_Text m_CaptionText;
         [SerializeField] protected List<OptionData> m_Options = new List<OptionData>();
         [SerializeField] protected int m_Value;
         [SerializeField] protected DropdownEvent m_OnValueChanged = new DropdownEvent();
 
-        /// Optional text that shows the chosen option's text.
-        public TMP_Text captionText { get { return m_CaptionText; } set { m_CaptionText = value; RefreshShownValue(); } }
-        public List<OptionData> options { get { return m_Options; } set { m_Options = value; RefreshShownValue(); } }
+        public List<OptionData> options { get { return m_Options; } set { m_Options = value; } }
         public DropdownEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
 
         /// Clamped to the options; fires onValueChanged only on change.
@@ -97,23 +93,15 @@ namespace TMPro
 
         public void SetValueWithoutNotify(int input) { Set(input, false); }
 
-        public void AddOptions(List<OptionData> options) { m_Options.AddRange(options); RefreshShownValue(); }
+        public void AddOptions(List<OptionData> options) { m_Options.AddRange(options); }
 
-        public void ClearOptions() { m_Options.Clear(); m_Value = 0; RefreshShownValue(); }
-
-        public void RefreshShownValue()
-        {
-            if (m_CaptionText == null) return;
-            bool valid = m_Options != null && m_Value >= 0 && m_Value < m_Options.Count;
-            m_CaptionText.text = valid ? (m_Options[m_Value].text ?? "") : "";
-        }
+        public void ClearOptions() { m_Options.Clear(); m_Value = 0; }
 
         private void Set(int input, bool sendCallback)
         {
             int newValue = Mathf.Clamp(input, 0, Mathf.Max(0, m_Options.Count - 1));
             if (m_Value == newValue) return;
             m_Value = newValue;
-            RefreshShownValue();
             if (sendCallback) m_OnValueChanged.Invoke(m_Value);
         }
     }

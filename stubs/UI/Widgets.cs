@@ -113,7 +113,6 @@ namespace UnityEngine.UI
             }
         }
 
-        public bool AnyTogglesOn() { return Members().Exists(t => t.isOn); }
 
         internal bool AnyOtherToggleOn(Toggle toggle) { return Members().Exists(t => t != toggle && t.isOn); }
 
