@@ -18,12 +18,6 @@ public class AudioCalculations : MonoBehaviour
     void Update()
     {
         PlayerPreferences prefs = PlayerPreferences.sharedInstance;
-        if (prefs == null || prefs.FreqsToUse == null || graph == null
-            || SourcePool.sharedInstance == null || SourcePool.sharedInstance.pooledObjects == null
-            || SurfacePool.sharedInstance == null || SurfacePool.sharedInstance.pooledObjects == null)
-        {
-            return;
-        }
         float[] freqs = prefs.FreqsToUse;
         if (graph.bars.Count < freqs.Length)
         {

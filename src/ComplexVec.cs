@@ -27,16 +27,6 @@ public class ComplexVec
     }
 
     #region operators
-    public static ComplexVec operator +(ComplexVec op1, ComplexVec op2)
-    {
-        ComplexVec outVec = new ComplexVec(op1.len);
-        for (int i = 0; i < op1.len; i++)
-        {
-            outVec[i] = op1[i] + op2[i];
-        }
-        return outVec;
-    }
-
     public static ComplexVec operator *(ComplexVec op1, ComplexVec op2)
     {
         ComplexVec outVec = new ComplexVec(op1.len);
