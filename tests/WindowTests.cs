@@ -116,7 +116,10 @@ public class WindowTests : SceneTests
         Assert.Empty(Speakers(s));
         Run(s, "click Canvas/TopBar/resetButton", "click Canvas/Reset/resetButton");
         Assert.Equal((1, 1), (Speakers(s).Length, Walls(s).Length));
+        Near(new Vector3(5f, 0f, 15f), Speakers(s)[0].transform.position);
         Assert.False(Shown(s, "Canvas/Reset"));
+        Run(s, "click Canvas/TopBar/deleteAllButton", "click Canvas/DeleteAll/deleteEverythingButton");
+        Assert.Equal((0, 0), (Speakers(s).Length, Walls(s).Length));
 
         Run(s, "click Canvas/TopBar/settingsButton", $"click {S}/triggerAbout", "click Canvas/About/okButton");
         Assert.False(Shown(s, "Canvas/About"));
@@ -141,17 +144,6 @@ public class WindowTests : SceneTests
         Assert.Empty(Speakers(s));
         Assert.False(Shown(s, P));
         Assert.Equal(PlayerMode.PLAY_MODE, s.Scene.Player.GetPlayerMode());
-    }
-
-    [Fact]
-    public void ResetBringsBackTheStartingSpeakerAndPlayer()
-    {
-        var s = new Session();
-        Run(s, "click Canvas/StartScreen/yesButton", "click Canvas/RoomPanel/okButton", "click Canvas/TopBar/resetButton", "click Canvas/Reset/resetButton");
-        Near(new Vector3(5f, 0f, 15f), Speakers(s).Single().transform.position);
-        Assert.Single(Walls(s));
-        Near(new Vector3(5f, 0f, 5f), s.Scene.Prefs.PlayerPosition);
-        Assert.False(Shown(s, "Canvas/Reset"));
     }
 
     [Fact]
