@@ -20,14 +20,7 @@ namespace UnityEngine
         {
             if (!Object.Alive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
-            GameObject src = original as GameObject ?? (original as Component)?.gameObject;
-            if (src is null)
-            {
-                var copy = (Object)Activator.CreateInstance(original.GetType(), true);
-                CopyFields(original, copy, map);
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
+            GameObject src = original as GameObject ?? ((Component)original).gameObject;
             var root = CloneTree(src, map);
             root.name = src.name + "(Clone)";
             foreach (var pair in map.Where(p => p.Key is Component && p.Key is not Transform).ToList())
@@ -80,24 +73,12 @@ namespace UnityEngine
         }
 
         /// <summary>Objects of the cloned tree map to their clones; lists, arrays and [Serializable] objects
-        /// are copied; delegates aimed at objects of the tree are re-aimed; anything else is shared.</summary>
+        /// are copied; anything else is shared.</summary>
         static object CopyValue(object v, Dictionary<object, object> map)
         {
             if (v is null || v is string || v.GetType().IsValueType) return v;
             if (map.TryGetValue(v, out var done)) return done;
-            if (v is Object) return v;
-            if (v is Delegate d)
-            {
-                var parts = d.GetInvocationList();
-                bool changed = false;
-                for (int i = 0; i < parts.Length; i++)
-                    if (parts[i].Target is Object o && map.TryGetValue(o, out var n))
-                    {
-                        parts[i] = Delegate.CreateDelegate(parts[i].GetType(), n, parts[i].Method);
-                        changed = true;
-                    }
-                return changed ? Delegate.Combine(parts) : d;
-            }
+            if (v is Object || v is Delegate) return v;
             Type t = v.GetType();
             if (v is Array a && a.Rank == 1)
             {
