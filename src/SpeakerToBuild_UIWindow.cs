@@ -36,8 +36,8 @@ public class SpeakerToBuild_UIWindow : MonoBehaviour
 
     private void OnEnable()
     {
-        // The ghost sub is shown whenever the window opens; build and close only hide the window,
-        // and turning the ghost off again is left to their events.
+        // The ghost sub is shown whenever the window opens; build turns it off through its event
+        // (the build tool's clean-up), close turns it off itself.
         SourcePool.sharedInstance.TurnOnGhostSub();
 
         // Should make sure its updated when its opened
@@ -60,6 +60,8 @@ public class SpeakerToBuild_UIWindow : MonoBehaviour
     // Basically the same as the On click build button, but nothing gets changed
     private void OnCloseClick()
     {
+        SourcePool.sharedInstance.ghostSub.gameObject.SetActive(false);
+
         // Tell the player/tools manager to change back to the selection tool
         GlobalEventManager.setPlayerToolToSelect?.Invoke();
 

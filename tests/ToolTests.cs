@@ -17,9 +17,16 @@ public class ToolTests : SceneTests
         var s = new Session();
         Run(s, "click Canvas/StartScreen/noButton", "click Canvas/Tools/BuildSubTool");
         Assert.True(Shown(s, B));
-        Run(s, $"pick {B}/speakerSelectDropdown 1", $"click {B}/noShowAgain", $"click {B}/buildButton", "mouse 0 -40", "key Fire");
+        Run(s, $"click {B}/closeButton");   // closing the picker hides the ghost, so PlaceSub aims at the reticle
+        Assert.False(Shown(s, "GhostItems/GhostSub"));
+        Run(s, "mouse 0 -30", "key PlaceSub");
+        Near(new Vector3(5f, 0f, 5f + Ahead(30)), Speakers(s)[1].transform.position);
+
+        Run(s, "click Canvas/Tools/BuildSubTool");
+        Assert.True(Shown(s, B));
+        Run(s, $"pick {B}/speakerSelectDropdown 1", $"click {B}/noShowAgain", $"click {B}/buildButton", "mouse 0 -10", "key Fire");
         Assert.Equal(PlayerTool.PT_BUILD_SUB, s.Scene.Player.GetPlayerTool());
-        PointSource placed = Speakers(s)[1];
+        PointSource placed = Speakers(s)[2];
         Assert.Equal(SpeakerModel.SSP121, placed.GetSpeakerModel());
         Near(new Vector3(5f, 0f, 5f + Ahead(40)), placed.transform.position);
 
