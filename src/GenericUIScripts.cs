@@ -52,7 +52,11 @@ public class IncDecFieldSimple : MonoBehaviour {
     SetValFromDisplayNumber(displayVal);
   }
   public void OnFieldChanged(TMPro.TMP_InputField input) {
-    displayVal = float.Parse(inputField.text);
+    // Text that is not a number gives way to the stored value again.
+    if (!float.TryParse(inputField.text, out displayVal)) {
+      SetValFromNumberNoNotify(internalVal);
+      return;
+    }
     SetValFromDisplayNumber(displayVal);
   }
 

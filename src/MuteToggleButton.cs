@@ -81,6 +81,10 @@ public class MuteToggleButton : MonoBehaviour , IPointerDownHandler, IPointerUpH
         {
             case ToggleType.HOVER:
                 icon.color = whiteColor;
+                if (text == null)
+                {
+                    return;
+                }
                 text.color = blackColor;
                 break;
             default:

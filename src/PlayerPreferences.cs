@@ -226,7 +226,11 @@ public class PlayerPreferences : MonoBehaviour
     public void LoadPreferences()
     {
         string configFile = Application.persistentDataPath + "/prefs.txt";
-        // Throws if prefs.txt has not been written yet.
+        // Nothing is loaded until prefs.txt has been written.
+        if (!File.Exists(configFile))
+        {
+            return;
+        }
         string json = File.ReadAllText(configFile);
         // Fields missing from the JSON keep their current values.
         JsonUtility.FromJsonOverwrite(json, saveData);

@@ -63,8 +63,13 @@ public class PointSource : MonoBehaviour
     {
         // This runs after the pool has set the model in Start, so the chosen model is applied.
         UpdateFreqResp();   // Default to normal sub
-        // The subscription is added for each instance and never removed.
+        // The subscription is added for each instance and removed when it is destroyed.
         GlobalEventManager.OnFreqsChanged += UpdateFreqResp;
+    }
+
+    void OnDestroy()
+    {
+        GlobalEventManager.OnFreqsChanged -= UpdateFreqResp;
     }
 
     void OnDisable()  // For TableItem

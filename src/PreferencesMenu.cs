@@ -86,7 +86,8 @@ public class PreferencesMenu : MenuBase
     {
         // The pool is only updated when the text parses; the slider is left alone until editing
         // ends, so it does not move under the user while typing.
-        if (PlayerPreferenceHelpers.sharedInstance.ReadDistanceInputField(roofHeightInput.text, out roofHeight)) {
+        if (PlayerPreferenceHelpers.sharedInstance.ReadDistanceInputField(roofHeightInput.text, out float newHeight)) {
+            roofHeight = newHeight;
             surfacePool.SetRoofHeight(roofHeight);
         }
     }

@@ -217,7 +217,9 @@ public class RoomWizardMenu : MenuBase
     {
         // The parsed width is stored but the walls are not rebuilt; they change only once
         // OnRoomWidthInputDone pushes the value to the slider.
-        PlayerPreferenceHelpers.sharedInstance.ReadDistanceInputField(roomWidthInput.text, out roomWidth);
+        if (PlayerPreferenceHelpers.sharedInstance.ReadDistanceInputField(roomWidthInput.text, out float newWidth)) {
+            roomWidth = newWidth;
+        }
     }
 
     public void OnRoomWidthInputDone()
@@ -235,9 +237,11 @@ public class RoomWizardMenu : MenuBase
 
     public void OnRoomDepthInputChange()
     {
-        // Unlike width, depth rebuilds the walls live on every valid keystroke.
-        if (PlayerPreferenceHelpers.sharedInstance.ReadDistanceInputField(roomDepthInput.text, out roomDepth)) {
-            roomDepthSlider.value = roomDepth;
+        // Unlike width, depth rebuilds the walls live on every valid keystroke; the slider follows
+        // without rewriting the field being typed in.
+        if (PlayerPreferenceHelpers.sharedInstance.ReadDistanceInputField(roomDepthInput.text, out float newDepth)) {
+            roomDepth = newDepth;
+            roomDepthSlider.SetValueWithoutNotify(roomDepth);
             UpdateWallsDepth();
         }
     }
@@ -275,7 +279,8 @@ public class RoomWizardMenu : MenuBase
     {
         // Only the roof height changes here; the walls already built keep their old height until
         // width or depth is next applied.
-        if (PlayerPreferenceHelpers.sharedInstance.ReadDistanceInputField(roofHeightInput.text, out roomHeight)) {
+        if (PlayerPreferenceHelpers.sharedInstance.ReadDistanceInputField(roofHeightInput.text, out float newHeight)) {
+            roomHeight = newHeight;
             surfacePool.SetRoofHeight(roomHeight);
         }
     }

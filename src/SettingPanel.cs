@@ -119,7 +119,8 @@ public class SettingPanel : MonoBehaviour
         {
             roofOffToggle.isOn = false;
             roofOnToggle.isOn = true;
-            ceilingHeight.SetActive(true);
+            // The height row shows only while the ceiling section is open.
+            ceilingHeight.SetActive(onClickCeiling);
         }
         else
         {

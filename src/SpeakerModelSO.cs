@@ -25,10 +25,3 @@ public class SpeakerModelSO : ScriptableObject
     /// </summary>
     public List<SpeakerPresetSO> presetList;
 }
-
-[CreateAssetMenu]
-public class SpeakerPresetSO : ScriptableObject
-{
-    public string presetName;
-    public IFilterChain presetTF;
-} 

@@ -111,7 +111,7 @@ public class SubEditMenu : MenuBase
 
     public void OnRename()
     {
-        speakerReferenced.speakerName = speakerNameField.text;
+        speakerReferenced.speakerName = speakerRenamer.text;
     }
 
     /// <summary>

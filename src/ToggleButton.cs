@@ -107,8 +107,11 @@ public class ToggleButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
     public void OnPointerUp(PointerEventData eventData)
     {
         ResetTextColor();
-        // The icon is hidden on release whatever the toggle type.
-        icon.gameObject.SetActive(false);
+        // Only HOVER shows the icon on enter, so only HOVER hides it on release.
+        if (currentToggle == ToggleType.HOVER)
+        {
+            icon.gameObject.SetActive(false);
+        }
 
     }
     #endregion

@@ -15,8 +15,9 @@ public class SpeakerTests : SceneTests
         Assert.Equal(PlayerMode.PLAY_MODE, s.Scene.Player.GetPlayerMode());
         Run(s, "key Fire");
         Assert.Equal("Sub", Text(s, $"{P}/speakerNameField"));
-        Run(s, $"type {P}/speakerNameField Bass", $"pick {P}/speakerSelectDropdown 1", $"type {P}/xPosPField 3", $"type {P}/yPosPField 12",
-            $"type {P}/delayPField 2.5", $"type {P}/volumePField 0.5", $"pick {P}/presetDropdown 1",
+        Run(s, $"type {P}/speakerNameField Bass", $"pick {P}/speakerSelectDropdown 1", $"type {P}/xPosPField 3", $"type {P}/xPosPField three");
+        Assert.Equal("3.00", Text(s, $"{P}/xPosPField"));   // text that is not a number gives way to the value
+        Run(s, $"type {P}/yPosPField 12", $"type {P}/delayPField 2.5", $"type {P}/volumePField 0.5", $"pick {P}/presetDropdown 1",
             $"click {P}/phaseInvertToggle", $"click {P}/muteToggle", $"click {P}/okButton");
         Assert.Contains("#0 \"Bass\" SSP121 preset \"80 Hz LP\" at (3.00, 0.00, 12.00) GroundStack volume 0.50 delay 2.50 ms MUTED PHASE-INVERTED",
             Run(s, "show"));

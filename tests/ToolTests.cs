@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 using static U;
@@ -36,6 +37,23 @@ public class ToolTests : SceneTests
         Run(s, "click Canvas/Tools/BuildSubTool");
         Assert.False(Shown(s, B));
         Assert.Equal(PlayerTool.PT_BUILD_SUB, s.Scene.Player.GetPlayerTool());
+    }
+
+    // Stacking goes up from speaker to speaker; it stops at the roof, and where a speaker flown
+    // from the roof leaves no room above the stack.
+    [Fact]
+    public async Task StackingStopsAtTheRoofAndWhereThereIsNoRoom()
+    {
+        var s = new Session();
+        Run(s, "click Canvas/StartScreen/yesButton", "type Canvas/RoomPanel/ceilingHeight 2.2184", "click Canvas/RoomPanel/Roof/roofOnToggle",
+            "click Canvas/RoomPanel/okButton", "click Canvas/Tools/BuildSubTool", $"click {B}/closeButton",
+            "mouse 0 -30", "key PlaceSub", "mouse 0 10", "key PlaceSub", "key PlaceSub");
+        Assert.Equal(new[] { 0f, 1.2f, 2.4f }, Speakers(s).Select(p => (float)System.Math.Round(p.transform.position.y, 2)));
+
+        Run(s, "mouse 30 -10", "key PlaceSub", "mouse 0 40", "key PlaceSub", "mouse 0 -10");   // on the floor, then flown above it
+        Task place = Task.Run(() => Run(s, "key PlaceSub"));
+        Assert.Same(place, await Task.WhenAny(place, Task.Delay(10000)));   // placing ends
+        Assert.Equal((SubMode.GroundStack, 1.2f), (Speakers(s)[5].GetSubMode(), Speakers(s)[5].transform.position.y));
     }
 
     [Fact]

@@ -36,9 +36,11 @@ public class WindowTests : SceneTests
         Assert.True(s.Scene.Prefs.IsFullscreen);
         Assert.Equal(FullScreenMode.ExclusiveFullScreen, Screen.fullScreenMode);
 
-        Run(s, $"click {S}/Preferences/preferenceArrowBtn");
+        Run(s, $"click {S}/Preferences/preferenceArrowBtn", $"click {S}/Ceiling/ceilingArrowBtn",
+            "click Canvas/TopBar/settingsButton", "click Canvas/TopBar/settingsButton");
         Assert.False(Shown(s, $"{S}/unitsPanel"));
         Assert.True(Shown(s, $"{S}/Preferences/Folded"));
+        Assert.False(Shown(s, $"{S}/ceilingHeight"));   // the roof is on, but its section is folded
         foreach (var (button, window) in new[] { ("triggerAbout", "About"), ("roomWizardButton", "ResetRoomWarning"),
             ("setPlayerPosButton", "MovePlayer"), ("showGraphSettingsButton", "GraphSettings"), ("showDevPanelButton", "Dev") })
         {

@@ -3,6 +3,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 using System;
+using System.Collections.Generic;
 
 #if ENABLE_INPUT_SYSTEM
 using UnityEngine.InputSystem;
@@ -620,9 +621,15 @@ namespace StarterAssets
 
 					Vector3 top = subToMove.gameObject.transform.position + new Vector3(0f, height,  0f);
 					Vector3 bottom = subToMove.gameObject.transform.position + new Vector3(0f, -height,  0f);
-					while (Physics.Linecast(bottom, top, out hitData2, ~(1<<2), QueryTriggerInteraction.Collide))
+					// A collider met again means there is no room between a stack and a flown sub.
+					HashSet<Collider> stacked = new HashSet<Collider> { hitData.collider };
+					while (Physics.Linecast(bottom, top, out hitData2, ~(1<<2), QueryTriggerInteraction.Collide) && stacked.Add(hitData2.collider))
 					{
 						Debug.Log(hitData2.transform.gameObject.tag);
+						if (hitData2.transform.gameObject.tag != "Source")
+						{
+							break;
+						}
 						ht = hitData2.transform.gameObject.GetComponent<MeshRenderer>().bounds.size.y;
 						subMode = hitData2.transform.gameObject.GetComponent<PointSource>().GetSubMode();
 

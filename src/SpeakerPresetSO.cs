@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[CreateAssetMenu]
+public class SpeakerPresetSO : ScriptableObject
+{
+    public string presetName;
+    public IFilterChain presetTF;
+} 
