@@ -97,7 +97,7 @@ public class SpeakerPanel : MonoBehaviour
         this.gameObject.SetActive(false);
     }
 
-    public void OnSpeakerNameFieldEndEdit(TMP_InputField blah)
+    public void OnSpeakerNameFieldEndEdit(TMP_InputField nameField)
     {
         OnSpeakerNameChange();
     }

@@ -42,7 +42,7 @@ public class SpeakerTableTabAItem : MonoBehaviour
     }
 
 
-    public void OnSpeakerNameFieldEndEdit(TMP_InputField blah)
+    public void OnSpeakerNameFieldEndEdit(TMP_InputField nameField)
     {
         OnSpeakerNameChange();
     }

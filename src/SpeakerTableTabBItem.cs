@@ -73,7 +73,7 @@ public class SpeakerTableTabBItem : MonoBehaviour
         Debug.Log("Changing preset to " + change.value);
     }
 
-    public void OnSpeakerNameFieldEndEdit(TMP_InputField blah)
+    public void OnSpeakerNameFieldEndEdit(TMP_InputField nameField)
     {
         OnSpeakerNameChange();
     }

@@ -58,7 +58,7 @@ public class SpeakerTableTabCItem : MonoBehaviour
         surfaceReferenced = surfaceToRef;
     }
 
-    public void OnWallNameFieldEndEdit(TMP_InputField blah)
+    public void OnWallNameFieldEndEdit(TMP_InputField nameField)
     {
         if (surfaceReferenced != null)
         {
@@ -66,7 +66,7 @@ public class SpeakerTableTabCItem : MonoBehaviour
         }
     }
 
-    public void OnStartPointChanged(float blah)
+    public void OnStartPointChanged(float unused)
     {
         startPoint = new Vector2(startXPField.GetVal(), startYPField.GetVal());
         // Rotation is worked out from both endpoints, so startPoint and endPoint have to be filled
@@ -74,13 +74,13 @@ public class SpeakerTableTabCItem : MonoBehaviour
         surfaceReferenced.UpdateRotationFromStartAndEnd(startPoint, endPoint);
     }
 
-    public void OnEndPointChanged(float blah)
+    public void OnEndPointChanged(float unused)
     {
         endPoint = new Vector2(endXPField.GetVal(), endYPField.GetVal());
         surfaceReferenced.UpdateRotationFromStartAndEnd(startPoint, endPoint);
     }
 
-    public void OnHeightChanged(float blah) 
+    public void OnHeightChanged(float unused) 
     {
         surfaceReferenced.AdjustWallHeight(wallHPField.GetVal(), true);
     }

@@ -70,7 +70,7 @@ public class WallPanel : MonoBehaviour
         surfaceReferenced = surfaceToRef;
     }
     
-    public void OnWallNameFieldEndEdit(TMP_InputField blah)
+    public void OnWallNameFieldEndEdit(TMP_InputField nameField)
     {
         if (surfaceReferenced != null)
         {
@@ -78,7 +78,7 @@ public class WallPanel : MonoBehaviour
         }
     }
 
-    public void OnStartPointChanged(float blah)
+    public void OnStartPointChanged(float unused)
     {
         // Only the start fields are reread here; endPoint keeps its last cached value, which stays
         // current only because UpdateEntry and OnEndPointChanged keep it in step.
@@ -86,13 +86,13 @@ public class WallPanel : MonoBehaviour
         surfaceReferenced.UpdateRotationFromStartAndEnd(startPoint,endPoint);
     }
     
-    public void OnEndPointChanged(float blah)
+    public void OnEndPointChanged(float unused)
     {
         endPoint = new Vector2(endXPField.GetVal(),endYPField.GetVal());
         surfaceReferenced.UpdateRotationFromStartAndEnd(startPoint,endPoint);
     }
 
-    public void OnHeightChanged(float blah)
+    public void OnHeightChanged(float unused)
     {
         surfaceReferenced.AdjustWallHeight(wallHPField.GetVal(), true);
     }

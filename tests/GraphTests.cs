@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using static U;
 
-// Jobs 4, 5 and 6: graph settings, the SPL graph, speaker responses; reflections.
+// Graph settings, the SPL graph, speaker responses; reflections.
 public class GraphTests : SceneTests
 {
     static Session OpenGraphSettings()

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 using static U;
 
-// Jobs 14, 15 and 16: walking and looking, the measured response file, UI feedback.
+// Walking and looking, the measured response file, UI feedback.
 public class PlayerTests : SceneTests
 {
     [Fact]

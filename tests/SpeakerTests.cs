@@ -1,7 +1,7 @@
 using Xunit;
 using static U;
 
-// Job 8: the speaker panel.
+// The speaker panel.
 public class SpeakerTests : SceneTests
 {
     [Fact]

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 1 and 2: the start screen and the room window; unit and clamped fields.
+// The start screen and the room window; unit and clamped fields.
 public class StartAndRoomTests : SceneTests
 {
     const string R = "Canvas/RoomPanel";

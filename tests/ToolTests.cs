@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using static U;
 
-// Job 7: the tools.
+// The tools.
 public class ToolTests : SceneTests
 {
     const string B = "Canvas/SpeakerToBuild";

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using static U;
 
-// Jobs 3, 9, 10, 11, 12 and 13: settings, wall panel, table, delete/reset/quit/about, move player, dev.
+// Settings, wall panel, table, delete/reset/quit/about, move player, dev.
 public class WindowTests : SceneTests
 {
     const string S = "Canvas/SettingPanel";
